@@ -115,12 +115,10 @@ namespace CTimEmployeeCategoryLib
         {
             if (EmployeeNumber == no)
                 return true;
-            // The number is stored before the window call, so after a failure the next call with
-            // the same number returns true without retrying.
-            EmployeeNumber = no;
             try
             {
                 Window.SetCurrent(no);
+                EmployeeNumber = no;
                 return true;
             }
             catch (System.Exception exception)
@@ -134,9 +132,7 @@ namespace CTimEmployeeCategoryLib
         {
             try
             {
-                SetCurrent(0);
-                // Returns false even when clearing succeeds.
-                return false;
+                return SetCurrent(0);
             }
             catch (System.Exception exception)
             {
@@ -153,8 +149,7 @@ namespace CTimEmployeeCategoryLib
                     return false;
 
                 var dialog = new Mosoft.Timereg.Employee.Category.GUI.MainWindow(Connection);
-                // Modal and separate from the Window field, so it cannot be reached by CheckSave
-                // or SaveData.
+                dialog.SetCurrent(empNo);
                 dialog.ShowDialog();
                 return true;
             }

@@ -26,7 +26,25 @@ namespace Mosoft.Timereg.Employee.Category.GUI
         {
             Connection = connection;
             Title = "Ansattkategorier";
-            Content = Grid;
+            var saveButton = new Button { Content = "Lagre" };
+            saveButton.Click += SaveButton_Click;
+            var panel = new DockPanel();
+            DockPanel.SetDock(saveButton, Dock.Bottom);
+            panel.Children.Add(saveButton);
+            panel.Children.Add(Grid);
+            Content = panel;
+        }
+
+        private void SaveButton_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Save();
+            }
+            catch (System.Exception exception)
+            {
+                MessageBox.Show("Lagre: " + exception.Message);
+            }
         }
 
         public void SetCurrent(int no)
