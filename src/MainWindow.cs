@@ -16,7 +16,7 @@ namespace Mosoft.Timereg.Employee.Category.GUI
 
         DataGrid Grid = new DataGrid();
 
-        DataTable Table = new DataTable();
+        DataTable Table;
 
         DbDataAdapter Adapter;
 
@@ -75,7 +75,7 @@ namespace Mosoft.Timereg.Employee.Category.GUI
             BoolGridEdited = false;
         }
 
-        void Edited(object sender, EventArgs e)
+        private void Edited(object sender, EventArgs e)
         {
             BoolGridEdited = true;
         }
