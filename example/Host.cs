@@ -1,4 +1,4 @@
-// Does the host's part and no more: hands the plug-in a session, embeds its window, moves it to
+// Does the host's part and no more: hands the plug-in a session, asks it for its window, moves it to
 // an employee and, once the window is closed, asks it to check for changes.
 // Usage: Host.exe CONNECTIONSTRING EMPLOYEENO
 using CTimEmployeeCategoryLib;
