@@ -88,8 +88,9 @@ namespace CTimEmployeeCategoryLib
             catch (System.Exception exception)
             {
                 System.Windows.MessageBox.Show("Check save: " + exception.Message);
+                return false;
             }
-            // True also when nothing was edited or an exception was shown.
+            // True also when nothing was edited.
             return true;
         }
 
