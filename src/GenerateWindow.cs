@@ -44,15 +44,15 @@ namespace CTimEmployeeCategoryLib
         }
 
         /// <summary>
-        /// The handler holds this instance alive through the AppDomain event, so this finalizer
-        /// does not run while the subscription stands.
+        /// The handler is static, so the AppDomain event does not hold this instance alive and this
+        /// finalizer can remove the subscription that the constructor added.
         /// </summary>
         ~GenerateWindow()
         {
             System.AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
-        private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, System.ResolveEventArgs args)
+        private static System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, System.ResolveEventArgs args)
         {
             string folderPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             // Only the simple name is used; version and culture in the request are ignored, so
