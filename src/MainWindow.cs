@@ -49,7 +49,7 @@ namespace Mosoft.Timereg.Employee.Category.GUI
 
         public void SetCurrent(int no)
         {
-            Table = new DataTable();
+            var table = new DataTable();
             // Employee number 0 means no current employee, so the grid stays empty.
             if (no != 0)
             {
@@ -65,9 +65,11 @@ namespace Mosoft.Timereg.Employee.Category.GUI
                 Adapter.SelectCommand = command;
                 // The builder gives the adapter the insert, update and delete commands that Save uses.
                 factory.CreateCommandBuilder().DataAdapter = Adapter;
-                Adapter.Fill(Table);
-                Table.Columns["EmployeeNo"].DefaultValue = no;
+                Adapter.Fill(table);
+                table.Columns["EmployeeNo"].DefaultValue = no;
             }
+            // Kept until the load succeeds, so a failed load leaves the grid and Save on the same table.
+            Table = table;
             Table.ColumnChanged += Edited;
             Table.RowChanged += Edited;
             Table.RowDeleted += Edited;
