@@ -4,8 +4,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
-using EventH = System.Windows.RoutedEventHandler;
-using Window = System.Windows.Window;
 
 namespace CTimEmployeeCategoryLib
 {
